@@ -22,12 +22,12 @@ namespace CsvMerge
 
         private void CreateSubDirectories()
         {
-            Directory.CreateDirectory(this.baseDirectory + @"\_rels");
-            Directory.CreateDirectory(this.baseDirectory + @"\docProps");
-            Directory.CreateDirectory(this.baseDirectory + @"\xl");
-            Directory.CreateDirectory(this.baseDirectory + @"\xl\_rels");
-            Directory.CreateDirectory(this.baseDirectory + @"\xl\theme");
-            Directory.CreateDirectory(this.baseDirectory + @"\xl\worksheets");
+            Directory.CreateDirectory(this.baseDirectory + @"/_rels");
+            Directory.CreateDirectory(this.baseDirectory + @"/docProps");
+            Directory.CreateDirectory(this.baseDirectory + @"/xl");
+            Directory.CreateDirectory(this.baseDirectory + @"/xl/_rels");
+            Directory.CreateDirectory(this.baseDirectory + @"/xl/theme");
+            Directory.CreateDirectory(this.baseDirectory + @"/xl/worksheets");
         }
 
         private void WriteBaseFiles()
@@ -88,7 +88,7 @@ namespace CsvMerge
             }
             int worksheetNumber = this.worksheetNames.Count + 1;
             string sheetFileName = "sheet" + worksheetNumber + ".xml";
-            StreamWriter sw = new StreamWriter(this.baseDirectory + "\\xl\\worksheets\\" + sheetFileName);
+            StreamWriter sw = new StreamWriter(this.baseDirectory + "/xl/worksheets/" + sheetFileName);
             this.worksheetNames.Add(worksheetName);
             sw.Write(FileParts.sheet_header);
             sw.Write(FileParts.sheet_header2);
@@ -142,7 +142,7 @@ namespace CsvMerge
 
         public void WriteSharedStrings()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\xl\sharedStrings.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/sharedStrings.xml");
             sw.Write(FileParts.sharedstrings_header);
             var keys = sharedStringDirectory.Keys;
             string[] strings = new string[this.sharedStringDirectory.Count];
@@ -160,7 +160,7 @@ namespace CsvMerge
 
         private void WriteWorkbookFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\xl\workbook.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/workbook.xml");
             sw.Write(FileParts.workbook_header);
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {
@@ -172,35 +172,35 @@ namespace CsvMerge
 
         private void WriteStylesFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\xl\styles.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/styles.xml");
             sw.Write(FileParts.styles_content);
             sw.Close();
         }
 
         private void WriteThemeFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\xl\theme\theme1.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/theme/theme1.xml");
             sw.Write(FileParts.theme_content);
             sw.Close();
         }
 
         private void WriteRelsFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\_rels\.rels");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/_rels/.rels");
             sw.Write(FileParts.rels_content);
             sw.Close();
         }
 
         private void WriteCoreFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\docProps\core.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/docProps/core.xml");
             sw.Write(FileParts.core_content);
             sw.Close();
         }
 
         private void WriteAppFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\docProps\app.xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/docProps/app.xml");
             sw.Write(FileParts.app_header);
             sw.Write("<vt:i4>" + this.worksheetNames.Count + "</vt:i4></vt:variant></vt:vector></HeadingPairs><TitlesOfParts><vt:vector size=\"" + this.worksheetNames.Count + "\" baseType=\"lpstr\">");
             for (int i = 0; i < this.worksheetNames.Count; i++)
@@ -213,7 +213,7 @@ namespace CsvMerge
 
         private void WriteContentTypesFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\[Content_Types].xml");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/[Content_Types].xml");
             sw.Write(FileParts.contenttypes_header);
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {
@@ -225,7 +225,7 @@ namespace CsvMerge
 
         private void WriteWorkbookRelFile()
         {
-            StreamWriter sw = new StreamWriter(this.baseDirectory + @"\xl\_rels\workbook.xml.rels");
+            StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/_rels/workbook.xml.rels");
             sw.Write(FileParts.workbookrels_header);
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {

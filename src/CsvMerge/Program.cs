@@ -129,6 +129,7 @@ namespace CsvMerge {
 				}
 				Console.WriteLine("Saving as " + outputFile);
 				excelFile.FinalizeFile(outputFile);
+				excelFile.CleanupTemporaryFiles();
 			} catch(CsvMergeException e) {
 				Console.WriteLine("Error: " + e.Message);
 			} catch(System.IO.FileNotFoundException e) {
