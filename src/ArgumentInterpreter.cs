@@ -23,6 +23,7 @@ namespace CsvMerge
 
         public OptionValue(bool b)
         {
+            this.values = new List<string>();
             this.toggle = b;
         }
 

@@ -61,6 +61,10 @@ namespace CsvMerge
                         start = i + 1;
                         fieldWasQuoted = false;
                     }
+                    if (insideQuote && i == line.Length - 1 && sr.EndOfStream == false)
+                    {
+                        line += "\n" + sr.ReadLine();
+                    }
                 }
                 if (!insideQuote)
                 {

@@ -164,7 +164,7 @@ namespace CsvMerge
             sw.Write(FileParts.workbook_header);
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {
-                sw.Write("<sheet name=\"" + this.worksheetNames[i] + "\" sheetId=\"" + (i + 1) + "\" r:id=\"" + "rId" + (i + 1) + "\"/>");
+                sw.Write("<sheet name=\"" + HttpUtility.HtmlEncode(this.worksheetNames[i]) + "\" sheetId=\"" + (i + 1) + "\" r:id=\"" + "rId" + (i + 1) + "\"/>");
             }
             sw.Write(FileParts.workbook_footer);
             sw.Close();
@@ -205,7 +205,7 @@ namespace CsvMerge
             sw.Write("<vt:i4>" + this.worksheetNames.Count + "</vt:i4></vt:variant></vt:vector></HeadingPairs><TitlesOfParts><vt:vector size=\"" + this.worksheetNames.Count + "\" baseType=\"lpstr\">");
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {
-                sw.Write("<vt:lpstr>" + this.worksheetNames[i] + "</vt:lpstr>");
+                sw.Write("<vt:lpstr>" + HttpUtility.HtmlEncode(this.worksheetNames[i]) + "</vt:lpstr>");
             }
             sw.Write(FileParts.app_footer);
             sw.Close();

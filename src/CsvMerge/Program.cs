@@ -119,6 +119,11 @@ namespace CsvMerge {
 
 			}
 			inputFiles = finalInputFiles.ToArray();
+			if(inputFiles.Length == 0) {
+				Console.WriteLine("Error: No input files were found.");
+				Console.WriteLine("Use 'csvmerge -help' for Help.");
+				return 1;
+			}
 
 			try {
 				ExcelFile excelFile = new ExcelFile(System.IO.Path.GetTempPath() + "csvmerge." + RandomString(10));
@@ -132,10 +137,13 @@ namespace CsvMerge {
 				excelFile.CleanupTemporaryFiles();
 			} catch(CsvMergeException e) {
 				Console.WriteLine("Error: " + e.Message);
-			} catch(System.IO.FileNotFoundException e) {
+				return 1;
+			} catch(System.IO.IOException e) {
 				Console.WriteLine("Error: " + e.Message);
+				return 1;
 			} catch(System.UnauthorizedAccessException e) {
 				Console.WriteLine("Error: " + e.Message);
+				return 1;
 			}
 			return 0;
 		}

@@ -30,19 +30,19 @@ namespace CsvMerge.Tests
         public void MergesEachFileIntoASheetNamedAfterIt()
         {
             string prices = this.csvmerge.Write("prices.csv", "item,price\napple,1.5\npear,3\n");
-            string stock = this.csvmerge.Write("stock.txt", "item,count\napple,12\n");
+            string stock = this.csvmerge.Write("stock & sales.txt", "item,count\napple,12\n");
 
             Assert.Equal(0, this.csvmerge.Run("-o", this.Out, "-i", prices, stock));
 
             Assert.Contains("Saving as " + this.Out, this.csvmerge.Output);
             var sheets = Csvmerge.ReadWorkbook(this.Out);
-            Assert.Equal(new[] { "prices", "stock" }, sheets.Keys);
+            Assert.Equal(new[] { "prices", "stock & sales" }, sheets.Keys);
             Assert.Equal("s:item", sheets["prices"].Cells["A1"]);
             Assert.Equal("s:price", sheets["prices"].Cells["B1"]);
             Assert.Equal("s:1.5", sheets["prices"].Cells["B2"]);
             Assert.Equal("n:3", sheets["prices"].Cells["B3"]);
-            Assert.Equal("s:apple", sheets["stock"].Cells["A2"]);
-            Assert.Equal("n:12", sheets["stock"].Cells["B2"]);
+            Assert.Equal("s:apple", sheets["stock & sales"].Cells["A2"]);
+            Assert.Equal("n:12", sheets["stock & sales"].Cells["B2"]);
             Assert.Null(sheets["prices"].Xml.Element(Csvmerge.Main + "cols"));
         }
 
@@ -56,6 +56,9 @@ namespace CsvMerge.Tests
             Assert.Equal(0, this.csvmerge.Run("-o", this.Out, "-i", Path.Combine(this.csvmerge.Folder, "in", "report*.txt")));
 
             Assert.Equal(new[] { "report1", "report2" }, Csvmerge.ReadWorkbook(this.Out).Keys.OrderBy(name => name));
+
+            Assert.Equal(1, this.csvmerge.Run("-o", this.Out, "-f", "-i", Path.Combine(this.csvmerge.Folder, "in", "none*.txt")));
+            Assert.Contains("Error: No input files were found.", this.csvmerge.Output);
         }
 
         [Fact]

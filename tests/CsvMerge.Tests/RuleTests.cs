@@ -16,11 +16,13 @@ namespace CsvMerge.Tests
         [Fact]
         public void QuotedFieldKeepsTheDelimiterAndUndoublesQuotes()
         {
-            string file = this.csvmerge.Write("quoted.csv", "\"Smith, \"\"Jr\"\"\",5\n");
+            string file = this.csvmerge.Write("quoted.csv", "\"Smith, \"\"Jr\"\"\",5\n\"two\nlines\",6\n");
 
             CsvFile csv = new CsvFile(file, ',');
 
             Assert.Equal(new[] { "Smith, \"Jr\"", "5" }, csv.GetLine(0));
+            Assert.Equal(new[] { "two\nlines", "6" }, csv.GetLine(1));
+            Assert.Equal(2, csv.NumberOfLines);
         }
 
         [Fact]
@@ -62,6 +64,9 @@ namespace CsvMerge.Tests
             Assert.Equal(1, this.csvmerge.Run("-o", output, "other.xlsx", "-i", file));
             Assert.Contains("Error: Only one output file may be specified.", this.csvmerge.Output);
 
+            Assert.Equal(1, this.csvmerge.Run("-o", "-i", file));
+            Assert.Contains("Error: Only one output file may be specified.", this.csvmerge.Output);
+
             Assert.Equal(1, this.csvmerge.Run("-o", output));
             Assert.Contains("Error: No input files were specified.", this.csvmerge.Output);
 
@@ -71,10 +76,13 @@ namespace CsvMerge.Tests
             Assert.Equal(1, this.csvmerge.Run("-o", output, "-i", file, "-delimiter", "0xZZ"));
             Assert.Contains("Error: The delimiter must be", this.csvmerge.Output);
 
-            this.csvmerge.Run("-o", output, "-i", Path.Combine(this.csvmerge.Folder, "missing.csv"));
+            Assert.Equal(1, this.csvmerge.Run("-o", output, "-i", Path.Combine(this.csvmerge.Folder, "missing.csv")));
             Assert.Contains("Error: Could not find file", this.csvmerge.Output);
 
-            this.csvmerge.Run("-o", output, "-i", file, sameName);
+            Assert.Equal(1, this.csvmerge.Run("-o", output, "-i", Path.Combine(this.csvmerge.Folder, "missing", "data.csv")));
+            Assert.Contains("Error: Could not find a part of the path", this.csvmerge.Output);
+
+            Assert.Equal(1, this.csvmerge.Run("-o", output, "-i", file, sameName));
             Assert.Contains("Error: Cannot add the worksheet 'data'", this.csvmerge.Output);
             Assert.False(File.Exists(output));
         }
