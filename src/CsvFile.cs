@@ -7,7 +7,7 @@ namespace CsvMerge
 
     class CsvFile
     {
-        private List<object> lines;
+        private List<List<string>> lines;
         private string name;
         public List<int> maxColumnLengths;
 
@@ -21,9 +21,9 @@ namespace CsvMerge
             get { return this.lines.Count; }
         }
 
-        private string CutString(string line, int start, int end, bool fieldWasQuoted)
+        private string CutString(string line, int start, int length, bool fieldWasQuoted)
         {
-            string s = line.Substring(start, end);
+            string s = line.Substring(start, length);
             if (fieldWasQuoted)
             {
                 s = s.Substring(1, s.Length - 2).Replace("\"\"", "\"");
@@ -37,7 +37,7 @@ namespace CsvMerge
             this.name = System.IO.Path.GetFileNameWithoutExtension(fileName);
             System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
             this.maxColumnLengths = new List<int>();
-            this.lines = new List<object>();
+            this.lines = new List<List<string>>();
             while (sr.EndOfStream == false)
             {
                 List<string> fields;
@@ -91,7 +91,7 @@ namespace CsvMerge
 
         public List<string> GetLine(int n)
         {
-            return (List<string>)this.lines[n];
+            return this.lines[n];
         }
     }
 }
