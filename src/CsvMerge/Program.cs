@@ -5,7 +5,6 @@ namespace CsvMerge {
 		public static string RandomString(int length) {
 			const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
 			char[] arr = new char[length];
-			Random random = new Random();
 
 			for(int i = 0; i < arr.Length; i++) {
 				arr[i] = chars[random.Next(chars.Length)];
