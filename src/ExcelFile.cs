@@ -44,15 +44,15 @@ namespace CsvMerge
 
         private static string GetCellName(int rowNumber, int columnNumber)
         {
-            string p = "";
+            string columnName = "";
             do
             {
                 int part = columnNumber % 26;
-                p = ((char)('A' + part)).ToString() + p;
+                columnName = ((char)('A' + part)).ToString() + columnName;
                 columnNumber = columnNumber / 26 - 1;
             }
             while (columnNumber >= 0);
-            return p + (rowNumber + 1).ToString();
+            return columnName + (rowNumber + 1).ToString();
         }
 
         public void FinalizeFile(string fileName)
@@ -100,8 +100,7 @@ namespace CsvMerge
                 for (int j = 0; j < line.Count; j++)
                 {
                     string s = line[j];
-                    long l;
-                    if (parseText && long.TryParse(s, out l))
+                    if (parseText && long.TryParse(s, out _))
                     {
                         sheetData += "<c r=\"" + GetCellName(i, j) + "\"><v>" + s + "</v></c>";   
                     }
@@ -126,11 +125,10 @@ namespace CsvMerge
             sheetData += "</sheetData>";
             if (autosizeColumns)
             {
-                int[] maxColumnLengths = csv.maxColumnLengths.ToArray();
                 string s = "<cols>";
-                for (int i = 0; i < maxColumnLengths.Length; i++)
+                for (int i = 0; i < csv.maxColumnLengths.Count; i++)
                 {
-                    s += "<col min=\"" + (i + 1) + "\" max=\"" + (i + 1) + "\" width=\"" + (maxColumnLengths[i] + 5) + "\" bestFit=\"1\" customWidth=\"1\"/>";
+                    s += "<col min=\"" + (i + 1) + "\" max=\"" + (i + 1) + "\" width=\"" + (csv.maxColumnLengths[i] + 5) + "\" bestFit=\"1\" customWidth=\"1\"/>";
                 }
                 s += "</cols>";
                 sw.Write(s);
@@ -144,9 +142,8 @@ namespace CsvMerge
         {
             StreamWriter sw = new StreamWriter(this.baseDirectory + @"/xl/sharedStrings.xml");
             sw.Write(FileParts.sharedstrings_header);
-            var keys = sharedStringDirectory.Keys;
             string[] strings = new string[this.sharedStringDirectory.Count];
-            foreach (string s in keys)
+            foreach (string s in this.sharedStringDirectory.Keys)
             {
                 strings[sharedStringDirectory[s]] = s;
             }
@@ -164,7 +161,7 @@ namespace CsvMerge
             sw.Write(FileParts.workbook_header);
             for (int i = 0; i < this.worksheetNames.Count; i++)
             {
-                sw.Write("<sheet name=\"" + HttpUtility.HtmlEncode(this.worksheetNames[i]) + "\" sheetId=\"" + (i + 1) + "\" r:id=\"" + "rId" + (i + 1) + "\"/>");
+                sw.Write("<sheet name=\"" + HttpUtility.HtmlEncode(this.worksheetNames[i]) + "\" sheetId=\"" + (i + 1) + "\" r:id=\"rId" + (i + 1) + "\"/>");
             }
             sw.Write(FileParts.workbook_footer);
             sw.Close();
