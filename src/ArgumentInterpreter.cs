@@ -13,23 +13,23 @@ namespace CsvMerge
             this.values = new List<string>();
         }
 
-        public OptionValue(string v)
+        public OptionValue(string value)
         {
             this.values = new List<string>
             {
-                v
+                value
             };
         }
 
-        public OptionValue(bool b)
+        public OptionValue(bool toggle)
         {
             this.values = new List<string>();
-            this.toggle = b;
+            this.toggle = toggle;
         }
 
-        public void Add(string v)
+        public void Add(string value)
         {
-            this.values.Add(v);
+            this.values.Add(value);
         }
 
         public override string ToString()
@@ -40,9 +40,9 @@ namespace CsvMerge
             }
 
             string s = "";
-            foreach (string i in this.Value)
+            foreach (string value in this.Value)
             {
-                s += i;
+                s += value;
             }
 
             return s;
